@@ -61,6 +61,42 @@ public class GameController : MonoBehaviour
 	public icn icons = new icn();
 	public btn buttons = new btn();
 	public spr sprites = new spr();
+	#region btn
+
+	[System.Serializable]
+	public class lbl
+	{
+		public Text coins, heart, zombies, x2, shadowSupport, steps, heartReborn, totalSteps, highScore, bonusCoinsChallenge, killedZombies, bonusCoins;
+		public Text challengeTitle, challengeDescription, challengeCoins, challengeStats, challengeTitle2, challengeDescription2, challengeCoins2, challengeStats2;
+	}
+
+	[System.Serializable]
+	public class pan
+	{
+		public GameObject hud, pause, help, reborn, rebornButton, rebornButtonsAds, gameOver, buttons, steps, warning, newRecord;
+		public GameObject challenge, challenge2, challengeCoins, killedZombies;
+		public GameObject tap, rightSlide, leftSlide, upSlide, downSlide, tapUp, tapDown, tapLeft, tapRight;
+	}
+
+	[System.Serializable]
+	public class icn
+	{
+		public Image challenge, challenge2, coins, heart, zombies;
+	}
+
+	[System.Serializable]
+	public class btn
+	{
+		public Button pause, restart, restart2, home, home2, sound, controls, shadow, doubler, nextChallenge;
+	}
+
+	[System.Serializable]
+	public class spr
+	{
+		public Sprite on, off, disable;
+	}
+
+	#endregion
 	
 	public List<Sprite> challengeIcons;
 		
