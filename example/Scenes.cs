@@ -144,6 +144,7 @@ public static class Scenes
 
         GameController gc = Add<GameController>("GameController", null, "GameController");
         gc.cameraObject = orbit.transform;
+        gc.precreateLanes = 10;
         gc.moveLimits = Make("MoveLimits").transform;
         foreach (int z in new[] { -5, 5 })
         {

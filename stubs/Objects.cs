@@ -28,6 +28,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object obj) { Engine.Root(obj).kept = true; }
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
+        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Engine.Live().SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
