@@ -25,8 +25,6 @@ public class ZombieAI : EnemyBehavoiur
         timer = waitTime + nino.NinoProps["WaitZombie"];
         if (!target)
             target = GameManager.AA.PlayerObject;
-        State = EnemyState.Wait;
-        EnemyStateToAnimation = EnemyStateToAnimation.Idle;
     }
 
     void Update()

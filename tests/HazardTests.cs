@@ -121,4 +121,14 @@ public class HazardTests
         Assert.NotEqual(0, Round.Player.position.z);
         Assert.Equal(0, Round.Player.position.x, 3);
     }
+
+    [Fact]
+    public void CarsAheadOfThePlayerTurnOnTheirLightsAndHorn()
+    {
+        Round.Begin();
+        GameObject[] lanes = Enumerable.Range(0, 6).Select(i => Round.Lay("LaneCar", 0, -4)).ToArray();
+        Program.Command("up");
+        Assert.Contains(lanes, l => l.GetComponentsInChildren<Transform>().Any(t => t.name == "Headlights" && t.gameObject.activeSelf));
+        Assert.True(GameManager.AA.LastClaxon > 2);
+    }
 }
