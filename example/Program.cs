@@ -26,7 +26,8 @@ public static class Program
     {
         Application.logMessageReceived += (text, stack, type) => Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
         Start(args.Length > 0 ? args[0] : "Intro");
-        string scene = null, line;
+        string scene = Application.loadedLevelName, line;
+        Console.WriteLine("Scene: " + scene);
         while ((line = Console.ReadLine()) != null)
         {
             try { if (!Command(line)) break; }

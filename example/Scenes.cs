@@ -81,7 +81,7 @@ public static class Scenes
     {
         Audio();
         Add<Camera>("Main Camera", null, "MainCamera").gameObject.AddComponent<MouseLook>();
-        Add<LookAt>("Billboard");
+        Add<LookAt>("Billboard").transform.position = new Vector3(2, 1, 5);
         LoadLevel loadLevel = Add<LoadLevel>("LoadLevel");
 
         GUIManager gui = Add<GUIManager>("GUI", null, "GUI");

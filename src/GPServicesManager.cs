@@ -189,7 +189,7 @@ public class GPServicesManager : MonoBehaviour
 						PlayGameServices.unlockAchievement ("ACHIEVEMENT_ID_COMPLETE_SPEED_UPGRADE", true);
 				}
 
-				if (GameManager.AA.Ninos [0].PlayerState != PlayerState.Null && GameManager.AA.Ninos [1].PlayerState != PlayerState.Null) {
+				if (GameManager.AA.Ninos [0].PlayerState != PlayerState.Disabled && GameManager.AA.Ninos [1].PlayerState != PlayerState.Disabled) {
 						//Unlock both Characters
 						PlayGameServices.unlockAchievement ("ACHIEVEMENT_ID_UNLOCK_BOTH_CHARACTERS", true);
 				}

@@ -51,6 +51,7 @@ public class UpgradesManager : MonoBehaviour
         buttons.waitZombie.onClick.AddListener(() => Upgrade("WaitZombie"));
         buttons.coinsFreq.onClick.AddListener(() => Upgrade("CoinsFreq"));
         buttons.heartFreq.onClick.AddListener(() => Upgrade("HeartFreq"));
+        SetCurrentUpgrades();
     }
 
     /// <summary>
@@ -94,6 +95,7 @@ public class UpgradesManager : MonoBehaviour
 
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["Speed"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["Speed"].Count)
         {
+            buttons.speed.enabled = true;
             buttons.speed.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["Speed"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["Speed"]].ToString();
         }
         else
@@ -120,6 +122,7 @@ public class UpgradesManager : MonoBehaviour
 
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["Trees"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["Trees"].Count)
         {
+            buttons.trees.enabled = true;
             buttons.trees.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["Trees"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["Trees"]].ToString();
         }
         else
@@ -137,6 +140,7 @@ public class UpgradesManager : MonoBehaviour
 
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["SpeedZombie"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["SpeedZombie"].Count)
         {
+            buttons.speedZombie.enabled = true;
             buttons.speedZombie.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["SpeedZombie"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["SpeedZombie"]].ToString();
         }
         else
@@ -155,6 +159,7 @@ public class UpgradesManager : MonoBehaviour
         //wait zombie
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["WaitZombie"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["WaitZombie"].Count)
         {
+            buttons.waitZombie.enabled = true;
             buttons.waitZombie.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["WaitZombie"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["WaitZombie"]].ToString();
         }
         else
@@ -172,6 +177,7 @@ public class UpgradesManager : MonoBehaviour
 
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["CoinsFreq"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["CoinsFreq"].Count)
         {
+            buttons.coinsFreq.enabled = true;
             buttons.coinsFreq.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["CoinsFreq"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["CoinsFreq"]].ToString();
         }
         else
@@ -189,6 +195,7 @@ public class UpgradesManager : MonoBehaviour
         //heart
         if (GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["HeartFreq"] < GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["HeartFreq"].Count)
         {
+            buttons.heartFreq.enabled = true;
             buttons.heartFreq.GetComponentInChildren<Text>().text = GameManager.AA.Ninos[(int)GameManager.AA.NinoType].UpgradesPrices["HeartFreq"][GameManager.AA.Ninos[(int)GameManager.AA.NinoType].NextUpgradeId["HeartFreq"]].ToString();
         }
         else
