@@ -40,13 +40,11 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; private set; }
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct RaycastHit
     {
         public Transform transform;
-        public float distance;
     }
 
     public struct LayerMask

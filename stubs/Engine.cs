@@ -399,7 +399,7 @@ namespace UnityEngine
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
-                if (near <= far && near < best) { best = near; hit.transform = c.transform; hit.distance = near; }
+                if (near <= far && near < best) { best = near; hit.transform = c.transform; }
             }
             return best != float.MaxValue;
         }

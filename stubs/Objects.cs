@@ -107,7 +107,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -172,10 +172,6 @@ namespace UnityEngine
         }
         public void LookAt(Transform target) { LookAt(target.position); }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
         internal IEnumerable<Transform> Walk()
         {
             yield return this;
@@ -232,7 +228,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return Engine.Call(this, methodName) as Coroutine; }
         public void StopCoroutine(string methodName) { routines.RemoveAll(r => r.name == methodName); }
-        public void StopAllCoroutines() { routines.Clear(); }
 
         public void Invoke(string methodName, float time) { invokes.Add(new Invocation { name = methodName, at = Time.time + time }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)

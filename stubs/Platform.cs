@@ -27,7 +27,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && released; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
 
         // Host: an axis keeps its value until set again.
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
