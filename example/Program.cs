@@ -26,13 +26,16 @@ public static class Program
     {
         Application.logMessageReceived += (text, stack, type) => Console.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
         Start(args.Length > 0 ? args[0] : "Intro");
+        Engine.Frame(Step);
         string scene = Application.loadedLevelName, line;
         Console.WriteLine("Scene: " + scene);
         while ((line = Console.ReadLine()) != null)
         {
             try { if (!Command(line)) break; }
             catch (Exception e) { Console.WriteLine("Bad command: " + e.Message); }
-            if (scene != Application.loadedLevelName) Console.WriteLine("Scene: " + (scene = Application.loadedLevelName));
+            if (scene == Application.loadedLevelName) continue;
+            Console.WriteLine("Scene: " + (scene = Application.loadedLevelName));
+            Engine.Frame(Step);
         }
     }
 

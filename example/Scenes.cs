@@ -1,6 +1,7 @@
 // The host's part: the three scenes, built from blank named placeholders carrying the game's components,
 // as the engine's scene files would lay them out.
 using System.Collections.Generic;
+using Prime31;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -120,10 +121,13 @@ public static class Scenes
         string[] skus = { "com.zombies.starter", "com.zombies.x2", "com.zombies.player", "com.zombies.coins500", "com.zombies.coins1500",
             "com.zombies.coins5000", "com.zombies.coins15000", "com.zombies.hearts5", "com.zombies.hearts15", "com.zombies.hearts50", "com.zombies.hearts150" };
         int[] amounts = { 50, 0, 0, 500, 1500, 5000, 15000, 5, 15, 50, 150 };
+        string[] prices = { "", "$1.99", "$0.99", "$0.99", "$1.99", "$4.99", "$9.99", "$0.99", "$1.99", "$4.99", "$9.99" };
+        GoogleIAB.inventory.Clear();   // The store's catalogue: rows 1 to 10 are sold through billing.
         for (int i = 0; i < skus.Length; i++)
         {
             Button b = Btn("iap" + i, store.transform);
             iap.iaps.Add(new iap { sku = skus[i], button = b, label = b.GetComponentInChildren<Text>(), type = i >= 7 ? IAPType.Heart : IAPType.Coin, amount = amounts[i] });
+            if (i > 0) GoogleIAB.inventory.Add(new GoogleSkuInfo { productId = skus[i], price = prices[i] });
         }
         store.SetActive(false);
 
@@ -131,6 +135,7 @@ public static class Scenes
         gps.leaderboard = Btn("leaderboards", gps.transform);
         gps.achievement = Btn("achievements", gps.transform);
         gps.moreApps = Btn("moreApps", gps.transform);
+        gps.moreApps.onClick.AddListener(() => loadLevel.LoadURL("https://example.com/more-apps"));
     }
 
     static void Game()

@@ -26,6 +26,7 @@ public class GUIManager : MonoBehaviour
         if (GameManager.AA.ShowIAP)
         {
             GameManager.AA.ShowIAP = false;
+            DataManager.Save();
             ShowIAP(true);
         }
     }

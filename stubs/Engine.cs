@@ -53,7 +53,7 @@ namespace UnityEngine
             foreach (MonoBehaviour m in Behaviours())
                 if (!m.started && Alive(m)) { m.started = true; Call(m, "Start"); }
             foreach (MonoBehaviour m in Behaviours())
-                if (Alive(m)) Call(m, "Update");
+                if (m.started && Alive(m)) Call(m, "Update");
             foreach (Animation a in Live().SelectMany(g => g.components.OfType<Animation>()).ToList())
                 if (a.enabled) a.Sample();
             foreach (MonoBehaviour m in Behaviours())
@@ -73,7 +73,7 @@ namespace UnityEngine
                     Call(m, i.name);
                 }
             foreach (MonoBehaviour m in Behaviours())
-                if (Alive(m)) Call(m, "LateUpdate");
+                if (m.started && Alive(m)) Call(m, "LateUpdate");
             Contacts();
             foreach (KeyValuePair<Object, float> d in doomed.ToList())
                 if (d.Value <= Time.time) { doomed.Remove(d); Kill(d.Key); }

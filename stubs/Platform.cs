@@ -13,7 +13,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None, A, D, Escape, Space }
+    public enum KeyCode { None, A, D, Escape }
 
     public static class Input
     {

@@ -81,7 +81,7 @@ namespace Prime31
     {
         public enum Answer { Unpaid, Paid, AlreadyOwned }
         public static Answer answer = Answer.Unpaid;                          // Host (tests only) sets it.
-        public static readonly List<GoogleSkuInfo> inventory = new List<GoogleSkuInfo>();   // Host (tests only) fills it.
+        public static readonly List<GoogleSkuInfo> inventory = new List<GoogleSkuInfo>();   // Host fills it: the store's catalogue.
 
         public static void init(string publicKey) { GoogleIABManager.Supported(); }
 

@@ -88,9 +88,7 @@ public class MenuTests
     [Fact]
     public void StoreLabelsPricesAndGrantsOnlyPaidPurchases()
     {
-        GoogleIAB.inventory.Add(new GoogleSkuInfo { productId = "com.zombies.coins500", price = "$0.99" });
         Menu(aa => aa.NinoType = NinoType.Nina);
-        GoogleIAB.inventory.Clear();
         Program.Click("speed");
         Assert.Equal("$0.99", Label("iap3"));
         foreach (int i in new[] { 1, 2, 3, 7 }) Program.Click("iap" + i);
@@ -195,8 +193,8 @@ public class MenuTests
         Application.logMessageReceived += (text, stack, type) => log.Add(text);
         Menu();
         LoadLevel loader = Play.Find<LoadLevel>("LoadLevel");
-        loader.LoadURL("https://example.org");
-        Assert.Contains("OpenURL: https://example.org", log);
+        Program.Click("moreApps");
+        Assert.Contains("OpenURL: https://example.com/more-apps", log);
         loader.RestartLevel();
         Program.Run(0.1f);
         Assert.True(loader == null);

@@ -102,6 +102,8 @@ public class RoundTests
         Program.Run(0.1f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.True(Round.Shown("store"));
+        DataManager.Load();
+        Assert.False(GameManager.AA.ShowIAP);
     }
 
     [Fact]

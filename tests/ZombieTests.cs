@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,7 +72,11 @@ public class ZombieTests
     [Fact]
     public void OnlyZombiesWhoseDistanceIsReachedAreSpawned()
     {
+        List<string> errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
         Play.Begin("Game", aa => aa.Challenges[0].Reached = true);
+        Program.Run(1);
+        Assert.Empty(errors);
         GameObject.Find("GameController").SendMessage("CreateLane", 300);
         GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
         Assert.NotEmpty(enemies);
