@@ -74,7 +74,7 @@ public class BlockController : MonoBehaviour
                     // destroyed after one second.
                     if (deathEffect)
 
-                        Destroy(PoolManager.Pools["Particles"].Spawn(deathEffect.name, transform.position, Quaternion.identity), 1);
+                        Destroy(PoolManager.Pools["Particles"].Spawn(deathEffect.name, transform.position, Quaternion.identity).gameObject, 1);
 
                 }
             }

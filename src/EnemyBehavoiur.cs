@@ -166,7 +166,7 @@ public class EnemyBehavoiur : MonoBehaviour
     bool deathGarrote;
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.A))
+        if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.A))
         {
             EnemyStateToAnimation = global::EnemyStateToAnimation.Run;
         }

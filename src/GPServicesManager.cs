@@ -175,11 +175,10 @@ public class GPServicesManager : MonoBehaviour
 		
 				// Requires at least two entries in Ninos, each with a "Speed" key in
 				// NextUpgradeId, or the dictionary lookup or list index throws and the
-				// achievements after this one are never sent. This unlocks the same achievement as
-				// the 50 meter check.
+				// achievements after this one are never sent.
 				if (GameManager.AA.Ninos [0].NextUpgradeId ["Speed"] > 0 || GameManager.AA.Ninos [1].NextUpgradeId ["Speed"] > 0) {
 						//Some Speed Upgrade.
-						PlayGameServices.unlockAchievement ("ACHIEVEMENT_ID_PASS_50_METERS", true);
+						PlayGameServices.unlockAchievement ("ACHIEVEMENT_ID_SOME_SPEED_UPGRADE", true);
 				}
 				// Equality with the upgrade count means the next upgrade index has run past the
 				// last upgrade, so that character's speed line is finished. Example: with 5 speed

@@ -448,6 +448,7 @@ public class GameController : MonoBehaviour
     		_killedZombies[currentChallenge.ZombieType] >= currentChallenge.KilledZombies) {
     		
     		currentChallenge.Reached = true;
+    		GameManager.AA.Coins += currentChallenge.Reward;
     		
     		// Unlocks the next challenge by list position Id+1, which assumes Challenges is
     		// ordered so that index equals Id; the last challenge unlocks nothing.
@@ -1448,13 +1449,11 @@ public class GameController : MonoBehaviour
     		AudioManager.Play2D("Kopek");
     		iTween.ScaleFrom(icons.coins.gameObject, new Vector3(1.2f, 1.2f, 1), 1);
     		
-    		int initCoins = GameManager.AA.Coins;
+    		// The reward was credited when the challenge was reached, so leaving the round
+    		// another way or skipping the count-up with a tap loses nothing.
+    		int initCoins = GameManager.AA.Coins - currentChallenge.Reward;
     	
 		    stopWhile = false;
-		    
-	    	// Coins are credited before the count-up, so skipping the animation with a tap loses
-	    	// nothing.
-	    	GameManager.AA.Coins += currentChallenge.Reward;
 		    
 	    	while(initCoins < GameManager.AA.Coins && !stopWhile) {
 	    		initCoins ++;

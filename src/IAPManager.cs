@@ -142,7 +142,7 @@ public class IAPManager : MonoBehaviour
 	{
 		videoAd.GetComponentInChildren<Text>().text = "✔";
 		videoAd.GetComponent<Button>().enabled = false;
-		var options = new ShowOptions { resultCallback = (result) => { AddFreeHeart(); } };
+		var options = new ShowOptions { resultCallback = (result) => { if (result == ShowResult.Finished) AddFreeHeart(); } };
 		Advertisement.Show(null, options);
 	}
 

@@ -161,8 +161,10 @@ public class PlayerController : MonoBehaviour
         lastForwardPosition = targetPosition.x;
 
         isGrounded = true;
+        _grounds.Clear();
         gameObject.SetActive(true);
         GetComponent<Collider>().enabled = true;
+        GetComponent<Rigidbody>().useGravity = true;
     }
 
     #region Actions
@@ -233,6 +235,7 @@ public class PlayerController : MonoBehaviour
 
                 case "backward":
                     thisTransform.eulerAngles = new Vector3() { y = 180 };
+                    previousPosition = thisTransform.position;
                     // Backward works only while the player is fewer than stepsBackward rows behind
                     // the record. With the record at 10 and stepsBackward 2, stepping from x 9 to
                     // 8 is allowed, but not from 8 to 7.
@@ -348,6 +351,8 @@ public class PlayerController : MonoBehaviour
 
     bool isGrounded = true;
     Transform _overTruck;
+    // The ground pieces touched now; leaving one clears isGrounded only when none is left.
+    HashSet<Transform> _grounds = new HashSet<Transform>();
     /// <summary>
     /// Ground is matched by object name, not tag. Names containing GroundGrass, Pista or Collider
     /// count, and Collider objects are trucks.
@@ -359,6 +364,7 @@ public class PlayerController : MonoBehaviour
         if(tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
         {
             isGrounded = true;
+            _grounds.Add(col.transform);
 
             if (tag.Contains("Collider"))
                 _overTruck = col.transform;
@@ -370,7 +376,8 @@ public class PlayerController : MonoBehaviour
         string tag = col.transform.name;
         if (tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
         {
-            isGrounded = false;
+            _grounds.Remove(col.transform);
+            isGrounded = _grounds.Count > 0;
             _overTruck = null;
         }
     }
@@ -387,6 +394,7 @@ public class PlayerController : MonoBehaviour
         if (tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
         {
             isGrounded = true;
+            _grounds.Add(col.transform);
 
             // Collider is checked first, so a name containing several keywords counts as a truck.
             if (tag.Contains("Collider"))
@@ -416,7 +424,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
-        if (Input.GetKeyDown(KeyCode.D))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.D))
             Die(1);
 
         if (warningIcon && warningIcon.activeSelf)

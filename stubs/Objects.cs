@@ -45,6 +45,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
+        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name)
         {

@@ -72,6 +72,7 @@ namespace UnityEngine
         public static void Log(object message) { Application.Log(LogType.Log, message); }
         public static void LogWarning(object message) { Application.Log(LogType.Warning, message); }
         public static void LogError(object message) { Application.Log(LogType.Error, message); }
+        public static bool isDebugBuild;   // Host: a development build; the example is a release build.
     }
 
     public static class SleepTimeout

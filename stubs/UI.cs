@@ -65,14 +65,15 @@ namespace UnityEngine.Advertisements
         public System.Action<ShowResult> resultCallback;
     }
 
-    // Stand-in for the ads service: always ready, and an ad finishes at once.
+    // Stand-in for the ads service: always ready, and an ad ends at once with result.
     public static class Advertisement
     {
+        public static ShowResult result = ShowResult.Finished;   // Host sets it.
         public static void Initialize(string gameId, bool testMode) { }
         public static bool isReady(string placementId = null) { return true; }
         public static void Show(string placementId, ShowOptions options)
         {
-            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+            if (options != null && options.resultCallback != null) options.resultCallback(result);
         }
     }
 }

@@ -52,6 +52,8 @@ public class GameTests
         Program.Command("up");
         Assert.Equal("3", Round.Text("steps"));
         Assert.True(Object.FindObjectOfType<AudioManager>().bgm.isPlaying);
+        Program.Command("key D");
+        Assert.False(GameManager.AA.IsDead);
     }
 
     [Fact]

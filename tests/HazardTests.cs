@@ -77,6 +77,13 @@ public class HazardTests
         Round.Lay("LaneSafe0", 0, -2);
         Program.Command("up");
         Assert.True(new Vector3(-1, 0, 0) == Round.Player.position);
+
+        Round.Begin();
+        Program.Command("up");
+        Program.Command("up");
+        Round.Lay("LaneSafe0", 0, -2);
+        Program.Command("down");
+        Assert.True(new Vector3(1, 0, 0) == Round.Player.position);
     }
 
     [Fact]
@@ -98,6 +105,13 @@ public class HazardTests
     [Fact]
     public void HoleDropsThePlayer()
     {
+        Round.Begin();
+        Program.Command("up");
+        Collider left = Object.FindObjectsOfType<Collider>().First(c => c.name.Contains("GroundGrass") && c.transform.position.x == -1);
+        Round.Player.gameObject.SendMessage("OnCollisionExit", new Collision(left));
+        Program.Run(0.5f);
+        Assert.False(GameManager.AA.IsDead);
+
         Round.Begin();
         Round.Lay("LanePos2", 0, 3);
         Program.Command("up");

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Prime31;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -127,6 +128,11 @@ public class MenuTests
     {
         Menu();
         Program.Click("speed");
+        Program.Run(0.1f);
+        Advertisement.result = ShowResult.Skipped;
+        Program.Click("video");
+        Advertisement.result = ShowResult.Finished;
+        Assert.Equal(0, GameManager.AA.Heart);
         Program.Run(0.1f);
         Program.Click("video");
         Program.Click("facebook");

@@ -45,6 +45,9 @@ static class Round
 
     public static bool Shown(string name) { return GameObject.Find(name) != null; }
 
+    // The player dies as a zombie's catch kills it.
+    public static void Die() { Player.gameObject.SendMessage("Die", 1); }
+
     // A lane prefab from the Lanes pool laid at x, its cars stopped at z.
     public static GameObject Lay(string lane, float x, float z = 0)
     {

@@ -15,12 +15,19 @@ public class RoundTests
         Walk(10);
         Assert.True(Round.Shown("warning"));
         Assert.True(GameManager.AA.Challenges[0].Reached && GameManager.AA.Challenges[1].Unlocked);
-        Program.Command("key D");
+        Round.Die();
         Program.Run(10);
         Assert.Equal(50, GameManager.AA.Coins);
         Assert.Equal("COMPLETED", Round.Text("challengeStats2"));
         Program.Click("nextChallenge");
         Assert.Equal("Road runner", Round.Text("challengeTitle2"));
+
+        Round.Begin();
+        Walk(10);
+        Program.Click("pause");
+        Program.Click("restart");
+        DataManager.Load();
+        Assert.Equal(50, GameManager.AA.Coins);
     }
 
     [Fact]
@@ -50,7 +57,7 @@ public class RoundTests
     {
         Round.Begin(aa => aa.Heart = 3);
         Walk(3);
-        Program.Command("key D");
+        Round.Die();
         Program.Run(1);
         Assert.Equal("x1", Round.Text("heartReborn"));
         Round.Click("reviveHearts", "revive");
@@ -59,13 +66,13 @@ public class RoundTests
         Program.Run(0.5f);
         Assert.False(GameManager.AA.IsDead);
 
-        Program.Command("key D");
+        Round.Die();
         Program.Run(1);
         Assert.Equal("x2", Round.Text("heartReborn"));
         Round.Click("reviveHearts", "revive");
         Assert.Equal(0, GameManager.AA.Heart);
 
-        Program.Command("key D");
+        Round.Die();
         Program.Run(1);
         Assert.Equal("x4", Round.Text("heartReborn"));
         Round.Click("reviveHearts", "revive");
@@ -82,7 +89,7 @@ public class RoundTests
     {
         Round.Begin();
         Walk(2);
-        Program.Command("key D");
+        Round.Die();
         Program.Run(8);
         Program.Click("restart2");
         Program.Run(0.1f);
@@ -96,7 +103,7 @@ public class RoundTests
         Assert.True(audio == null);
 
         Round.Begin();
-        Program.Command("key D");
+        Round.Die();
         Program.Run(8);
         Program.Click("doubler");
         Program.Run(0.1f);

@@ -18,7 +18,7 @@ public class ZombieTests
         Round.Lay("LaneCar", 0);
         Program.Run(4);
         Assert.Equal("1", Round.Text("zombies"));
-        Program.Command("key D");
+        Round.Die();
         Program.Run(10);
         Assert.Equal("10", Round.Text("zombieBonus"));
         Assert.Equal(10, GameManager.AA.Coins);
@@ -88,7 +88,7 @@ public class ZombieTests
     {
         Round.Begin(aa => aa.Heart = 1);
         ZombieAI near = Spawn(-2, 4), far = Spawn(8, 4);
-        Program.Command("key D");
+        Round.Die();
         Program.Run(1);
         Round.Click("reviveHearts", "revive");
         Program.Run(0.1f);
