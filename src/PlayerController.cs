@@ -336,12 +336,12 @@ public class PlayerController : MonoBehaviour
     {
         gameController.SendMessage("GameOver", props.y+1);
         GameManager.AA.IsDead = true;
-        StartCoroutine(PlayEfectts(Mathf.FloorToInt(props.x), props.y));
+        StartCoroutine(PlayEffects(Mathf.FloorToInt(props.x), props.y));
         GetComponent<Rigidbody>().useGravity = false;
         GetComponent<Collider>().enabled = false;
     }
 
-    IEnumerator PlayEfectts(int deathType, float delay)
+    IEnumerator PlayEffects(int deathType, float delay)
     {
         yield return new WaitForSeconds(delay);
         if (deathEffect.Length > 0)
@@ -359,22 +359,22 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter(Collision col)
     {
-        string tag = col.transform.name;
+        string objectName = col.transform.name;
 
-        if(tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
+        if(objectName.Contains("GroundGrass") || objectName.Contains("Pista") || objectName.Contains("Collider"))
         {
             isGrounded = true;
             _grounds.Add(col.transform);
 
-            if (tag.Contains("Collider"))
+            if (objectName.Contains("Collider"))
                 _overTruck = col.transform;
         }
     }
 
     private void OnCollisionExit(Collision col)
     {
-        string tag = col.transform.name;
-        if (tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
+        string objectName = col.transform.name;
+        if (objectName.Contains("GroundGrass") || objectName.Contains("Pista") || objectName.Contains("Collider"))
         {
             _grounds.Remove(col.transform);
             isGrounded = _grounds.Count > 0;
@@ -389,25 +389,25 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void OnCollisionStay(Collision col)
     {
-        string tag = col.transform.name;
+        string objectName = col.transform.name;
 
-        if (tag.Contains("GroundGrass") || tag.Contains("Pista") || tag.Contains("Collider"))
+        if (objectName.Contains("GroundGrass") || objectName.Contains("Pista") || objectName.Contains("Collider"))
         {
             isGrounded = true;
             _grounds.Add(col.transform);
 
             // Collider is checked first, so a name containing several keywords counts as a truck.
-            if (tag.Contains("Collider"))
+            if (objectName.Contains("Collider"))
             {
                 stepType = 2;
                 _overTruck = col.transform;
             }
-            else if (tag.Contains("GroundGrass"))
+            else if (objectName.Contains("GroundGrass"))
             {
                 stepType = 0;
                 _overTruck = null;
             }
-            else if(tag.Contains("Pista"))
+            else if(objectName.Contains("Pista"))
             {
                 stepType = 1;
                 _overTruck = null;
