@@ -853,7 +853,7 @@ public class GameController : MonoBehaviour
 				//Drop for flowers & others
 				if(Random.value >= 0.5f && flowerDrops.Count > 0) {
 					int r = Mathf.FloorToInt(Random.Range(0, flowerDrops.Count));
-					GameObject newFlower = (GameObject)flowerDrops[r];
+					GameObject newFlower = flowerDrops[r];
 					
 					newFlower = PoolManager.Pools["Extras"].Spawn(
 						newFlower.name, Vector3.zero, Quaternion.identity);
@@ -1474,11 +1474,11 @@ public class GameController : MonoBehaviour
     		
 	    	stopWhile = false;
 	    	
-	    	int _killedZombies = 0;
+	    	int shownZombies = 0;
 	    	
-	    	while(_killedZombies < killedZombies && !stopWhile) {
-	    		_killedZombies ++;
-	    		labels.killedZombies.text = _killedZombies + string.Empty;
+	    	while(shownZombies < killedZombies && !stopWhile) {
+	    		shownZombies ++;
+	    		labels.killedZombies.text = shownZombies + string.Empty;
 	    		yield return null;
 	    	}
 	    	
