@@ -12,7 +12,7 @@ public class GPServicesManager : MonoBehaviour
 		public UnityEngine.UI.Button moreApps;
 	    
 		private bool leaderBoardsButtonPressed;
-		private bool achievmentsButtonPressed;
+		private bool achievementsButtonPressed;
 
 		void OnEnable ()
 		{
@@ -103,7 +103,7 @@ public class GPServicesManager : MonoBehaviour
 
 		private void ShowAchievements ()
 		{
-				achievmentsButtonPressed = true;
+				achievementsButtonPressed = true;
 				if (!PlayGameServices.isSignedIn () || PlayGameServices.getAuthToken () == null || PlayGameServices.getAuthToken () == string.Empty) {
 			
 						PlayGameServices.authenticate ();
@@ -126,9 +126,9 @@ public class GPServicesManager : MonoBehaviour
 				if (leaderBoardsButtonPressed) {
 						PlayGameServices.showLeaderboards ();
 						leaderBoardsButtonPressed = false;
-				} else if (achievmentsButtonPressed) {
+				} else if (achievementsButtonPressed) {
 						PlayGameServices.showAchievements ();
-						achievmentsButtonPressed = false;
+						achievementsButtonPressed = false;
 				}
 		
 		}
